@@ -34,12 +34,11 @@ public class Cork : MonoBehaviour
         // Adds to current angle the time of the update frame delta 
         currAngle += Time.deltaTime;
 
-        // Wraps the value if it is greater than 360 degrees, to not waste memory with overly large floats
-        if (currAngle >= 2 * Mathf.PI)
+        // Wraps the value where the wave repeats, at 2 pi / speed, to not waste memory with overly
+        // large floats and to keep the wave without a jump
+        if (currAngle >= 2 * Mathf.PI / speed)
         {
-            // Wrapping currAngle on its own changes the phase when speed is not a whole number,
-            // which makes a small jump in the wave.
-            currAngle -= 2 * Mathf.PI;
+            currAngle -= 2 * Mathf.PI / speed;
         }
 
         // New height for the cork calculated with the current angle

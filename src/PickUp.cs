@@ -22,8 +22,8 @@ public class PickUp : MonoBehaviour
     {
         currentTimeBetweenSpawn = timeBetweenSpawn;
         player = GameObject.Find("Player");
-        // Since only 0 allows a spawn and nothing here lowers it, at most one carrot is made per
-        // instance.
+        // Only 0 allows a spawn; Player lowers it when the carrot is eaten, so the next one can
+        // come.
         carrotSpawned = 0;
     }
 

@@ -15,7 +15,8 @@ public class ScoreManager : MonoBehaviour
 {
     // Backend URLs
     private static string VERSION_ID = "1";
-    private static string BASE_URL = "https://scores.example/games/";
+    // Set by the environment variable SCORES_URL, so that a run can point it at its own backend
+    private static string BASE_URL = Environment.GetEnvironmentVariable("SCORES_URL") ?? "https://scores.example/games/";
     private static string GAME_ID = "1";
     private static string FETCH_VERSION_URL = BASE_URL + GAME_ID + "/latest_version";
     /// <summary>
@@ -163,9 +164,14 @@ public class ScoreManager : MonoBehaviour
         {
             Advertisement.Show();
         }
+        // Counted after the check, so the first death and every third after it shows an ad
+        PlayerPrefs.SetInt("DeathCount", PlayerPrefs.GetInt("DeathCount") + 1);
 
         // Updates high score UI with latest scores
         canvas.GetComponent<UIManager>().UpdateHighScores(currentScore, GeneratePlayTime(difference));
+
+        // Pushes the score to the backend, which then shows the backend's high scores
+        StartCoroutine(PushScore(latestScore, difference));
     }
 
     /// <summary>
@@ -176,8 +182,9 @@ public class ScoreManager : MonoBehaviour
     /// <returns>The newly added score</returns>   
     public static Score AddHighScore(float finalScore, float playTime)
     {
-        // Generates random name using the first 3 letters of device unique id capitalized
-        var Name = SystemInfo.deviceUniqueIdentifier.Substring(0, 3).ToUpper();
+        // The name saved at name entry, else the first 3 letters of device unique id capitalized
+        var Name = PlayerPrefs.HasKey("PlayerName") ? PlayerPrefs.GetString("PlayerName")
+            : SystemInfo.deviceUniqueIdentifier.Substring(0, 3).ToUpper();
 
         // Create new score with passed in parameters
         Score latestScore = new Score(finalScore, playTime, Name, SystemInfo.deviceUniqueIdentifier);

@@ -65,17 +65,19 @@ public class ThemeManager : MonoBehaviour
         {
             // Case where player is normal and music should be resumed if not already playing
             case Player.PlayerState.NORMAL:
-                // Calls Play only when it has stopped, so a track already playing does not
-                // restart.
+                // Resumes a paused track where it paused; calls Play only when it has stopped, so
+                // a track already playing does not restart.
+                backgroundMusic.UnPause();
                 if (!backgroundMusic.isPlaying)
                 {
                     backgroundMusic.Play();
                 }
+                // The invincibility track loops, so it is stopped here
+                invincibilityMusic.Stop();
                 break;
             // Case where player is invincible and music should be playing a different song
             case Player.PlayerState.INVINCIBLE:
-                // Pause rather than Stop, so NORMAL can carry on; the NORMAL case calls Play, and
-                // Play restarts a paused source from the beginning.
+                // Pause rather than Stop, so NORMAL can carry on where it paused.
                 backgroundMusic.Pause();
                 invincibilityMusic.Play();
                 break;

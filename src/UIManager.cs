@@ -117,6 +117,12 @@ public class UIManager : MonoBehaviour
         // Whether the current entry is the latest score
         bool latestScore = false;
 
+        // Rows made by an earlier call, such as the local list before the backend's, are replaced
+        foreach (Transform row in highScoreContainer.transform)
+        {
+            Destroy(row.gameObject);
+        }
+
         // Iterate through score list which has been sorted previously in descending order
         foreach (Score s in ScoreManager.scoreList)
         {
@@ -146,6 +152,7 @@ public class UIManager : MonoBehaviour
             if (s.GetScore() == Mathf.Round(currentScore) && time == playTime)
             {
                 latestScore = true;
+                top10 = true;
                 // StartBlinking returns early once blinking has begun, so a second match does not
                 // start another timer.
                 StartBlinking();
@@ -164,8 +171,16 @@ public class UIManager : MonoBehaviour
         // Turn off loading icon
         loading.SetActive(false);
 
-        // Shows high scores and restart button
-        ShowHighScore();
+        // A latest score among the rows shown asks for the player's name first, whose button
+        // then shows high scores and restart button
+        if (top10)
+        {
+            PromptNameEntry();
+        }
+        else
+        {
+            ShowHighScore();
+        }
     }
 
     /// <summary>
