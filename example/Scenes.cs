@@ -11,8 +11,8 @@ public static class Scenes
 {
     public static void Register()
     {
-        Engine.Register("title", Title);
-        Engine.Register("main", Main);
+        Engine.Register("title", TitleScene);
+        Engine.Register("main", MainScene);
     }
 
     static GameObject Make(string name, GameObject parent = null, string tag = "Untagged", bool active = true)
@@ -55,7 +55,7 @@ public static class Scenes
         return effect;
     }
 
-    static void Title()
+    static void TitleScene()
     {
         var prefabs = Make("Prefabs", active: false);
         var pickUpSound = Make("PickUpSound", prefabs);
@@ -97,7 +97,7 @@ public static class Scenes
         title.music = Sound("StartMusic", 5);
     }
 
-    static void Main()
+    static void MainScene()
     {
         var prefabs = Make("Prefabs", active: false);
         var rotator = Make("Rotator", prefabs);
