@@ -6,13 +6,17 @@ using UnityEngine.UI;
 
 namespace UnityEngine.UI
 {
-    /// <summary>Shows its text on the console when it changes while visible, at most once a second.</summary>
+    /// <summary>
+    /// Shows its text on the console when it changes while visible; a text that changes every
+    /// frame, such as the score, at most once a second.
+    /// </summary>
     public class Text : Behaviour
     {
         static readonly Color plain = new Color(1, 1, 1);
         public string text = "";
         public Color color = plain;
-        string shown;
+        string shown, lastFrame;
+        bool changedLastFrame;
         float nextShow;
 
         public override bool enabled
@@ -30,13 +34,15 @@ namespace UnityEngine.UI
         {
             // A coloured text is marked with a star.
             var now = color.Equals(plain) ? text : text + " *";
-            if (now != shown && Time.time >= nextShow)
+            if (now != shown && (Time.time >= nextShow || !changedLastFrame))
             {
                 if (text != "")
                     Engine.Show(now);
                 shown = now;
                 nextShow = Time.time + 1;
             }
+            changedLastFrame = now != lastFrame;
+            lastFrame = now;
         }
     }
 
