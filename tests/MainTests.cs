@@ -125,6 +125,26 @@ public class MainTests
     }
 
     [Fact]
+    public void TheThemeManagerPausesResumesStopsAndRestartsTheBackgroundMusic()
+    {
+        Game.Load("main");
+        Game.Quiet();
+        Game.Run(1);
+        var theme = Game.Get<ThemeManager>("ThemeManager");
+        var music = theme.backgroundMusic;
+        theme.PauseMusic();
+        var pausedAt = music.time;
+        Game.Run(0.5f);
+        Assert.False(music.isPlaying);
+        theme.UnpauseMusic();
+        Assert.True(music.isPlaying && music.time == pausedAt && pausedAt > 0.9f);
+        theme.StopMusic();
+        Assert.False(music.isPlaying);
+        theme.RestartMusic();
+        Assert.True(music.isPlaying && music.time == 0);
+    }
+
+    [Fact]
     public void TheGeneratorWandersLeavesFissuresThatFadeInAndJumpsToThePlayerOnPoop()
     {
         Game.Load("main");
