@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -19,10 +20,10 @@ public class GameOverTests
         return Game.Output(Game.Die);
     }
 
-    /// <summary>Runs frames until the scores backend has answered.</summary>
-    static string AfterSync() => Game.Output(() =>
+    /// <summary>Runs frames for up to 3 s, until the backend's answer is in; what the console showed.</summary>
+    static string AfterSync(Func<bool> answered) => Game.Output(() =>
     {
-        for (int i = 0; i < 300 && !Game.UI.highScoreUI.activeSelf && ScoreManager.scoreList.Count < 4; i++)
+        for (int i = 0; i < 300 && !answered(); i++)
         {
             Thread.Sleep(10);
             Game.Run(Game.Frame);
@@ -106,7 +107,7 @@ public class GameOverTests
         Round(1);
         Assert.Equal(new[] { "1. 500 gold" }, Game.Rows());
 
-        AfterSync();
+        AfterSync(() => ScoreManager.scoreList.Count == 4);
         Game.Run(Game.Frame);
         Assert.Equal(new[] { "1. 9000", "2. 8000", "3. 7000" }, Game.Rows());
         var kept = JsonConvert.DeserializeObject<List<Score>>(http.GetStringAsync(highscores).Result);
@@ -118,7 +119,7 @@ public class GameOverTests
     {
         Game.Load("main");
         Round(1);
-        var screen = AfterSync();
+        var screen = AfterSync(() => false);
         Assert.Contains($"127.0.0.1:{Game.Port}", screen);
         Assert.Equal(new[] { "1. 500 gold" }, Game.Rows());
     }
