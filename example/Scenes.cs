@@ -137,7 +137,7 @@ public static class Scenes
         var fissureSphere = Make("FissureSphere", world);
         fissureSphere.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 90));
         var wander = fissureSphere.AddComponent<Rotator>();
-        (wander.axis, wander.speed) = (new Vector3(1, 0, 0), 20);
+        (wander.axis, wander.speed) = (new Vector3(1, 0, 0), 10);
         var generator = Make("FissureGenerator", fissureSphere);
         generator.transform.localPosition = new Vector3(0, 0.5f, 0);
         Body(generator, 0.03f);
@@ -152,10 +152,10 @@ public static class Scenes
         var fissures = Make("FissureManager").AddComponent<SpawnManager>();
         (fissures.location, fissures.world, fissures.worldObjects, fissures.spawnObject, fissures.rotator) = (generator.transform, world, worldObjects, fissure, rotator);
         fissures.soundEffects = new[] { Sound("Crack", 0.5f) };
-        (fissures.resetTimer, fissures.offsetTimer) = (3, 0.3f);
+        (fissures.resetTimer, fissures.offsetTimer) = (4, 0.3f);
 
         var pickUp = Make("PickUpManager").AddComponent<PickUp>();
-        (pickUp.carrot, pickUp.timeOffset, pickUp.timeBetweenSpawn) = (carrot, 10, 3);
+        (pickUp.carrot, pickUp.timeOffset, pickUp.timeBetweenSpawn) = (carrot, 3, 2);
         var shrink = Make("ShrinkManager").AddComponent<ShrinkManager>();
         (shrink.worldObjects, shrink.world, shrink.fissurePrefab) = (worldObjects, world, fissure);
         (shrink.shrinkRate, shrink.minShrinkScale) = (0.0002f, 6);
@@ -197,7 +197,7 @@ public static class Scenes
         (scores.world, scores.canvas, scores.scorePopUp) = (world, canvas, popUp.gameObject);
         var bunny = player.AddComponent<Player>();
         (bunny.sfxManager, bunny.vfxManager, bunny.themeManager, bunny.scoreManager) = (sfx, vfx, theme, scores);
-        (bunny.pickUp, bunny.munchTime) = (pickUp, 8);
+        (bunny.pickUp, bunny.munchTime) = (pickUp, 12);
         Make("EventSystem").AddComponent<EventSystem>();
     }
 }

@@ -151,7 +151,7 @@ public class MainTests
         Game.Poops.resetTimer = 1000;
         var wander = Game.Get<Rotator>("FissureSphere");
         wander.axis = new Vector3(0, 1, 0);
-        Game.Run(3.5f);
+        Game.Run(4.5f);
         var fissure = Assert.Single(Tagged("Fissure")).GetComponent<AudioSource>();
         Assert.True(fissure.isPlaying);
         Assert.InRange(fissure.volume, 0, 0.1f);
@@ -178,7 +178,7 @@ public class MainTests
         var shrink = Game.Get<ShrinkManager>("ShrinkManager");
         (shrink.shrinkRate, shrink.minShrinkScale) = (0.002f, 9.8f);
         var world = GameObject.Find("World").transform;
-        Game.Run(3.2f);
+        Game.Run(4.2f);
         Assert.Equal(10, world.localScale.x);
 
         Game.Run(0.2f);
