@@ -6,8 +6,6 @@ using Xunit;
 
 public class MainTests
 {
-    static float Distance(Vector3 a, Vector3 b) => MathF.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
-
     static GameObject[] Tagged(string tag) => GameObject.Find("WorldObjects").transform.Cast<Transform>()
         .Select(rotator => rotator.GetChild(0).gameObject).Where(item => item.tag == tag).ToArray();
 
@@ -26,9 +24,9 @@ public class MainTests
         var poop = Assert.Single(Tagged("Poop")).transform;
         // The rotator turns the player 30 degrees a second, so after 2.6 s it is at 78 degrees
         // and the poop, dropped half a second after its place was saved, 15 degrees behind
-        Assert.True(Distance(player.position, new Vector3(0, 5 * MathF.Cos(78 * MathF.PI / 180), 5 * MathF.Sin(78 * MathF.PI / 180))) < 0.01f);
-        Assert.InRange(Distance(player.position, poop.position), 1.2f, 1.4f);
-        Assert.Equal(5, Distance(poop.position, new Vector3(0, 0, 0)), 3);
+        Assert.True(Vector3.Distance(player.position, new Vector3(0, 5 * MathF.Cos(78 * MathF.PI / 180), 5 * MathF.Sin(78 * MathF.PI / 180))) < 0.01f);
+        Assert.InRange(Vector3.Distance(player.position, poop.position), 1.2f, 1.4f);
+        Assert.Equal(5, Vector3.Distance(poop.position, new Vector3(0, 0, 0)), 3);
     }
 
     [Fact]
