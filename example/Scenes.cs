@@ -158,7 +158,7 @@ public static class Scenes
         (pickUp.carrot, pickUp.timeOffset, pickUp.timeBetweenSpawn) = (carrot, 3, 2);
         var shrink = Make("ShrinkManager").AddComponent<ShrinkManager>();
         (shrink.worldObjects, shrink.world, shrink.fissurePrefab) = (worldObjects, world, fissure);
-        (shrink.shrinkRate, shrink.minShrinkScale) = (0.0002f, 6);
+        (shrink.shrinkRate, shrink.minShrinkScale) = (0.006f, 6);
         shrink.birthStartScale = shrink.pingStartScale = shrink.fissureModelParticleScale = new Vector3(1, 1, 1);
 
         var sfx = Make("SFXManager").AddComponent<SFXManager>();

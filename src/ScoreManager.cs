@@ -111,8 +111,8 @@ public class ScoreManager : MonoBehaviour
         // Scale is considered the current rotation score multiplier based on how large the world is currently
         float scale = world.transform.localScale.x;
 
-        // points are added overtime (elapsed time) and divided by multiplier to account for rotation difficulty (scale)
-        currentScore += time / scale / delay;
+        // points are added overtime (elapsed time, times this frame's deltaTime) and divided by multiplier to account for rotation difficulty (scale)
+        currentScore += time / scale / delay * Time.deltaTime;
 	}
 
     /// <summary>

@@ -11,7 +11,7 @@ public class ShrinkManager : MonoBehaviour
     public GameObject world;
     public GameObject fissurePrefab;
 
-    // Subtracted from current scale of world to shrink
+    // Subtracted each second, per fissure, from current scale of world to shrink
     public float shrinkRate;
 
     // The minimum scale of the world where game is too difficulate to play
@@ -75,8 +75,8 @@ public class ShrinkManager : MonoBehaviour
         Transform iterator;
         float newFissureGenYPos;
 
-        // Accumulates spawn point count from fissure manager and multiplies shrinkage (level of difficulty with spawn count factor)
-        float newShrinkRate = shrinkRate * fissureManager.spawnCount;
+        // Accumulates spawn point count from fissure manager and multiplies shrinkage (level of difficulty with spawn count factor), over this frame's deltaTime
+        float newShrinkRate = shrinkRate * fissureManager.spawnCount * Time.deltaTime;
 
         // Ensure that shrinkRate is subtracted from all axes (clips world to keep shrinking)
         world.transform.localScale = new Vector3(world.transform.localScale.x - newShrinkRate,

@@ -174,7 +174,7 @@ public class MainTests
         Game.Load("main");
         Game.Poops.resetTimer = 1000;
         var shrink = Game.Get<ShrinkManager>("ShrinkManager");
-        (shrink.shrinkRate, shrink.minShrinkScale) = (0.002f, 9.8f);
+        (shrink.shrinkRate, shrink.minShrinkScale) = (0.06f, 9.9f);
         var world = GameObject.Find("World").transform;
         Game.Run(4.2f);
         Assert.Equal(10, world.localScale.x);
@@ -184,6 +184,8 @@ public class MainTests
         var (scale, height) = (world.localScale.x, fissure.localPosition.y);
         Assert.True(scale < 10);
         Game.Run(0.5f);
+        // 0.06 a second for the one fissure, whatever the frame rate
+        Assert.InRange(scale - world.localScale.x, 0.0299f, 0.0301f);
         Assert.Equal(height - (scale - world.localScale.x) / 2, fissure.localPosition.y, 3);
         var factor = world.localScale.x / 10;
         Assert.Equal(factor, fissure.localScale.x, 4);
@@ -192,21 +194,26 @@ public class MainTests
         Assert.Equal(factor, fissure.Find("FissureModel").GetChild(1).localScale.x, 4);
 
         Game.Run(3);
-        Assert.InRange(world.localScale.x, 9.8f - 0.002f * Game.Fissures.spawnCount, 9.8f);
+        Assert.InRange(world.localScale.x, 9.9f - 0.06f * Game.Frame * Game.Fissures.spawnCount, 9.9f);
     }
 
     [Fact]
-    public void TheScoreGrowsWithTimeOnScreenAndItemsAddTheirPoints()
+    public void TheScoreGrowsWithTimeOnScreenAsFastAtAnyFrameRateAndItemsAddTheirPoints()
     {
+        int Shown() => int.Parse(Game.UI.scoreText.text.Substring("Score: ".Length));
         Game.Load("main");
         Game.Quiet();
-        Game.Run(3);
-        var shown = Game.UI.scoreText;
-        int Shown() => int.Parse(shown.text.Substring("Score: ".Length));
+        for (int i = 0; i < 1500; i++)
+            Engine.Step(Game.Frame / 2);
+        var at60 = Shown();
+        Game.Load("main");
+        Game.Quiet();
+        Game.Run(20);
         var early = Shown();
         Assert.True(early > 0);
-        Game.Run(1);
+        Game.Run(5);
         Assert.True(Shown() > early);
+        Assert.Equal(at60, Shown());
 
         early = Shown();
         Game.Scores.CalculateItemScore("Poop");
