@@ -72,16 +72,16 @@ public class ShrinkManager : MonoBehaviour
     {
         // Variables reused within for loop (better to do memory alloc outside)
         Transform worldObjectTransform;
-        Transform iterator;
-        float newFissureGenYPos;
+        Transform item;
+        float newItemYPos;
 
         // Accumulates spawn point count from fissure manager and multiplies shrinkage (level of difficulty with spawn count factor), over this frame's deltaTime
-        float newShrinkRate = shrinkRate * fissureManager.spawnCount * Time.deltaTime;
+        float shrinkAmount = shrinkRate * fissureManager.spawnCount * Time.deltaTime;
 
         // Ensure that shrinkRate is subtracted from all axes (clips world to keep shrinking)
-        world.transform.localScale = new Vector3(world.transform.localScale.x - newShrinkRate,
-                               world.transform.localScale.y - newShrinkRate,
-                               world.transform.localScale.z - newShrinkRate);
+        world.transform.localScale = new Vector3(world.transform.localScale.x - shrinkAmount,
+                               world.transform.localScale.y - shrinkAmount,
+                               world.transform.localScale.z - shrinkAmount);
 
         // Calculate new scaling factor based on the current size of the world relative to its original sizing
         float newScaleFactor = world.transform.localScale.x / worldStartRadius;
@@ -93,39 +93,39 @@ public class ShrinkManager : MonoBehaviour
             worldObjectTransform = worldObjects.transform.GetChild(i);
             // Expects every child of worldObjects to have at least one child; GetChild(0) throws
             // on an empty rotator.
-            iterator = worldObjectTransform.transform.GetChild(0);
+            item = worldObjectTransform.transform.GetChild(0);
 
             // Item is moved down by half of the shrinkage to stay on the world surface
-            newFissureGenYPos = iterator.localPosition.y - (newShrinkRate / 2);
+            newItemYPos = item.localPosition.y - (shrinkAmount / 2);
 
             // Applies new position to every spawned item
-            iterator.localPosition = new Vector3(iterator.localPosition.x, newFissureGenYPos, iterator.localPosition.z); 
+            item.localPosition = new Vector3(item.localPosition.x, newItemYPos, item.localPosition.z); 
 
             // If found object is a fissure, scale by new scaling factor
-            if (iterator.tag == "Fissure")
+            if (item.tag == "Fissure")
             {
                 // Simple scaling of the fissure collider
-                iterator.transform.localScale = new Vector3(newScaleFactor * fissureStartXRadius,
+                item.transform.localScale = new Vector3(newScaleFactor * fissureStartXRadius,
                                                newScaleFactor * fissureStartYRadius,
                                                newScaleFactor * fissureStartZRadius);
 
                 // Each fissure object has these children particle systems attached that also need to be scaled
-                foreach (Transform iteratorChild in iterator.transform)
+                foreach (Transform itemChild in item.transform)
                 {
-                    if (iteratorChild.tag == "FissureBirth")
+                    if (itemChild.tag == "FissureBirth")
                     {
                         // Value saved before and then scaled to avoid costly calls + division and multiplications
-                        iteratorChild.transform.localScale = birthStartScale * newScaleFactor;
+                        itemChild.transform.localScale = birthStartScale * newScaleFactor;
                     } 
-                    else if (iteratorChild.tag == "FissurePing")
+                    else if (itemChild.tag == "FissurePing")
                     {
                         // Value saved before and then scaled to avoid costly calls + division and multiplications
-                        iteratorChild.transform.localScale = pingStartScale * newScaleFactor;
+                        itemChild.transform.localScale = pingStartScale * newScaleFactor;
                     }
-                    else if (iteratorChild.tag == "FissureModel")
+                    else if (itemChild.tag == "FissureModel")
                     {
                         // Value saved before and then scaled to avoid costly calls + division and multiplications
-                        iteratorChild.GetChild(1).transform.localScale = fissureModelParticleScale * newScaleFactor;
+                        itemChild.GetChild(1).transform.localScale = fissureModelParticleScale * newScaleFactor;
                     }
                 }
             }
