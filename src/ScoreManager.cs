@@ -183,11 +183,11 @@ public class ScoreManager : MonoBehaviour
     public static Score AddHighScore(float finalScore, float playTime)
     {
         // The name saved at name entry, else the first 3 letters of device unique id capitalized
-        var Name = PlayerPrefs.HasKey("PlayerName") ? PlayerPrefs.GetString("PlayerName")
+        var playerName = PlayerPrefs.HasKey("PlayerName") ? PlayerPrefs.GetString("PlayerName")
             : SystemInfo.deviceUniqueIdentifier.Substring(0, 3).ToUpper();
 
         // Create new score with passed in parameters
-        Score latestScore = new Score(finalScore, playTime, Name, SystemInfo.deviceUniqueIdentifier);
+        Score latestScore = new Score(finalScore, playTime, playerName, SystemInfo.deviceUniqueIdentifier);
 
         // Adds latest score and time to end of high score list
         scoreList.Add(latestScore);

@@ -44,8 +44,8 @@ public class UIManager : MonoBehaviour
     // Current score of trial
     private float score = 0.0f;
 
-    // Boolean to determine if top10 highscores have been reached
-    private bool top10 = false;
+    // Boolean to determine if the latest score has reached the high scores shown
+    private bool newHighScore = false;
 
     // Delay start for rate of text blinking for score update
     private float startDelay = 0f;
@@ -152,7 +152,7 @@ public class UIManager : MonoBehaviour
             if (s.GetScore() == Mathf.Round(currentScore) && time == playTime)
             {
                 latestScore = true;
-                top10 = true;
+                newHighScore = true;
                 // StartBlinking returns early once blinking has begun, so a second match does not
                 // start another timer.
                 StartBlinking();
@@ -173,7 +173,7 @@ public class UIManager : MonoBehaviour
 
         // A latest score among the rows shown asks for the player's name first, whose button
         // then shows high scores and restart button
-        if (top10)
+        if (newHighScore)
         {
             PromptNameEntry();
         }
