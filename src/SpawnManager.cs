@@ -144,7 +144,10 @@ public class SpawnManager : MonoBehaviour
         }
     }
 
-    // Args: none; Returns: the timer reset value.
+    /// <summary>
+    /// Returns the value the spawn timer is reset to
+    /// </summary>
+    /// <returns>The timer reset value</returns>
     float ResetTimer()
     {
         return resetTimer;
